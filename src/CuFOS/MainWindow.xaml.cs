@@ -58,10 +58,11 @@ namespace CuFOS
 			try
 			{
 				// Tcpipのサブキーを列挙
-				foreach ( string name in Registry.LocalMachine.OpenSubKey( TCPINTKEY, false ).GetSubKeyNames() )
+				using var tcpKey = Registry.LocalMachine.OpenSubKey( TCPINTKEY, false );
+				foreach ( string name in tcpKey.GetSubKeyNames() )
 				{
 					// 列挙したキーを書き込みモードで開く
-					var rsk = Registry.LocalMachine.OpenSubKey( TCPINTKEY + "\\" + name, true );
+					using var rsk = Registry.LocalMachine.OpenSubKey( TCPINTKEY + "\\" + name, true );
 
 					// IPアドレスを持っているネットワークのみチェック
 					bool hasIP = false;
@@ -89,10 +90,11 @@ namespace CuFOS
 			try
 			{
 				// Tcpipのサブキーを列挙
-				foreach ( string name in Registry.LocalMachine.OpenSubKey( TCPINTKEY, false ).GetSubKeyNames() )
+				using var tcpKey = Registry.LocalMachine.OpenSubKey( TCPINTKEY, false );
+				foreach ( string name in tcpKey.GetSubKeyNames() )
 				{
 					// 列挙したキーを書き込みモードで開く
-					var rsk = Registry.LocalMachine.OpenSubKey( TCPINTKEY + "\\" + name, true );
+					using var rsk = Registry.LocalMachine.OpenSubKey( TCPINTKEY + "\\" + name, true );
 
                     //TCPAckFrequencyを参照して存在すれば削除
                     foreach (string val in rsk.GetValueNames())
@@ -162,7 +164,8 @@ namespace CuFOS
 			if ( lstSetting.SelectedItems.Count > 0 )
 			{
 				// 一時バッチファイル名を取得し、.batを追加
-				string stCmdFile = Path.GetTempFileName() + ".bat";
+				string stTmpFile = Path.GetTempFileName();
+				string stCmdFile = stTmpFile + ".bat";
 
 				// バッチを一時ファイルに記述
 				var sw = new StreamWriter( stCmdFile );
@@ -185,6 +188,7 @@ namespace CuFOS
 
 				// 一時バッチファイルを削除
 				File.Delete( stCmdFile );
+				File.Delete( stTmpFile );
 			}
 
 			// 再起動確認
@@ -208,7 +212,8 @@ namespace CuFOS
 			if ( lstSetting.SelectedItems.Count > 0 )
 			{
 				//一時バッチファイル名を取得し、.batを追加
-				string stCmdFile = Path.GetTempFileName() + ".bat";
+				string stTmpFile = Path.GetTempFileName();
+				string stCmdFile = stTmpFile + ".bat";
 
 				// バッチを一時ファイルに記述
 				var sw = new StreamWriter( stCmdFile );
@@ -231,6 +236,7 @@ namespace CuFOS
 
 				// 一時バッチファイルを削除
 				File.Delete( stCmdFile );
+				File.Delete( stTmpFile );
 			}
 
 			// 再起動確認
